@@ -67,8 +67,10 @@ public class AnalyticsDemo : MonoBehaviour
             Analytics.SetUserProperty("c", 41333333.0);
             Analytics.SetUserProperty("d", "saf");
         }
-        // The result is discarded, so pressing this does nothing.
-        GUI.Button(new Rect(10, 70, 150, 30), "Log Sample Event");
+        if (GUI.Button(new Rect(10, 70, 150, 30), "Log Sample Event"))
+        {
+            Analytics.LogEvent("SampleEvent");
+        }
         float w = 50f;
         var lbl = "AB Grubu";
         if (GUI.Button(new Rect(10, 120, w, 30), lbl))

@@ -2,6 +2,7 @@ using com.adjust.sdk;
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Web;
 using UnityEngine;
 
 public class AdjustHandler : MonoBehaviour
@@ -19,6 +20,7 @@ public class AdjustHandler : MonoBehaviour
         AdjustConfig adjustConfig = new AdjustConfig("YOUR_ADJUST_APP_TOKEN", AdjustEnvironment.Production);
         adjustConfig.setLogLevel(AdjustLogLevel.Verbose);
         adjustConfig.setAttributionChangedDelegate(AttributionChangedDelegate, gameObject.name);
+        adjustConfig.setDeferredDeeplinkDelegate(UserAcquiredThroughCampaign, gameObject.name);
         // The SDK does not open deferred deeplinks by itself.
         adjustConfig.setLaunchDeferredDeeplink(false);
         Adjust.start(adjustConfig);
@@ -47,7 +49,7 @@ public class AdjustHandler : MonoBehaviour
         deeplink = url;
         UnityMainThreadDispatcher.Instance().Enqueue(() =>
         {
-            
+            AnalyticsController.instance.LogDeepLinkReceived(HttpUtility.ParseQueryString(new Uri(url).Query));
         });
     }
 

@@ -147,13 +147,10 @@ public class CharacterController : MonoBehaviour
 
     void ChangeWalkAngle()
     {
-        float drunkAngle = 10;
         CancelInvoke("ChangeWalkAngle");
         var randomAngleFactor = UnityEngine.Random.Range(0, maxWalkAngle);
-        // Sign and randomAngleFactor are computed but the tween below always turns to the same
-        // fixed angle.
         var sign = Mathf.Sign(transform.localRotation.y) * -1;
-        LeanTween.rotateLocal(gameObject, Vector3.up * drunkAngle, .5f).setEase(LeanTweenType.easeInOutSine);
+        LeanTween.rotateLocal(gameObject, Vector3.up * randomAngleFactor * sign, .5f).setEase(LeanTweenType.easeInOutSine);
         var time = UnityEngine.Random.Range(minChangeInterval, maxChangeInterval);
         Invoke("ChangeWalkAngle", time);
     }

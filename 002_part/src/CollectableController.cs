@@ -25,6 +25,11 @@ public class CollectableController : MonoBehaviour
         attracted = true;
     }
 
+    void Update()
+    {
+        FollowAttractedTarget();
+    }
+
     void FollowAttractedTarget()
     {
         if (!attractedTarget)

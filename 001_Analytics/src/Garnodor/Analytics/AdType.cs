@@ -1,0 +1,8 @@
+namespace Garnodor.Analytics {
+    public enum AdType
+    {
+        Banner,
+        Interstitial,
+        RewardedVideo
+    }
+}

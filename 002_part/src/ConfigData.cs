@@ -1,0 +1,10 @@
+using System;
+
+[Serializable]
+public class ConfigData
+{
+    /// <summary>
+    /// In seconds.
+    /// </summary>
+    public float interstitialMinInterval;
+}
