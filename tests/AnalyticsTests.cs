@@ -43,9 +43,10 @@ public class AnalyticsTests
     public void DemoLogsItsGroupsAndButtons()
     {
         Play.Launch();
-        Program.Main(new[] { "demo", "AB Grubu", "Log Sample Event" });
+        Program.Main(new[] { "demo", "SetUserProperty", "AB Grubu", "Log Sample Event" });
 
         Assert.Matches("A/B tests: a, b, c, d, e\n.*\n([01]\n){5}", Play.Log);
+        Assert.Contains("Analytics user property d = saf", Play.Log);
         Assert.Contains("Analytics event ButtonClicked {Screen: demo, Button: abtestbutton}", Play.Log);
         Assert.Contains("Analytics event SampleEvent", Play.Log);
         Assert.Contains("IDFA: " + Play.Log.Split("Advertising ID Received: ")[1].Split('\n')[0], Play.Log);
