@@ -60,7 +60,7 @@ public class GameTests
     }
 
     [Fact]
-    public void CharacterPastMaxXTurnsBack()
+    public void CharacterPastMaxXTurnsBackKeepsTheVacuumAheadAndStopsOnAFail()
     {
         var character = Play.Level();
         Play.Frames(36);
@@ -70,6 +70,13 @@ public class GameTests
 
         Play.Frames(10);
         Assert.True(character.transform.localRotation.y < heading);
+        Assert.Equal(6, character.vacuum.transform.position.z - character.transform.position.z, 3);
+
+        GameController.instance.LevelFailed();
+        Play.Frames(70);
+        heading = character.transform.localRotation.y;
+        Play.Frames(120);
+        Assert.Equal(heading, character.transform.localRotation.y);
     }
 
     [Fact]

@@ -43,7 +43,7 @@ public class CharacterController : MonoBehaviour
         if (isMoving)
         {
             var deltaPosition = transform.forward * moveSpeed * Time.deltaTime;
-            transform.Translate(deltaPosition);
+            transform.Translate(deltaPosition, Space.World);
             vacuum.Move(deltaPosition.z * Vector3.forward);
 
             // Progress is the ratio of current z to the finish z, so it assumes the run starts
@@ -115,6 +115,7 @@ public class CharacterController : MonoBehaviour
     {
         isMoving = false;
         CancelInvoke("CheckForForwardObjects");
+        CancelInvoke("ChangeWalkAngle");
         // Assumes BeDrunk ran first; StopMoving before any StartMoving leaves drunkRoutine null.
         StopCoroutine(drunkRoutine);
         animator.speed = 1;

@@ -183,8 +183,10 @@ namespace UnityEngine
 
         public Vector3 forward => rotation * Vector3.forward;
 
-        public void Translate(Vector3 translation) => position += rotation * translation;
+        public void Translate(Vector3 translation, Space relativeTo = Space.Self) => position += relativeTo == Space.World ? translation : rotation * translation;
     }
+
+    public enum Space { World, Self }
 
     public static class Time
     {
