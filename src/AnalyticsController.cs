@@ -24,9 +24,9 @@ public class AnalyticsController : MonoBehaviour
 
         instance = this;
 
-        var tm = new List<ABTest>();
-        tm.Add(new ABTest(1f, "CharacterSpeed", 2));
-        Analytics.Builder.SetAbTests(tm).Build();
+        var abTests = new List<ABTest>();
+        abTests.Add(new ABTest(1f, "CharacterSpeed", 2));
+        Analytics.Builder.SetAbTests(abTests).Build();
 
         
     }
