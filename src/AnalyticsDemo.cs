@@ -27,11 +27,11 @@ public class AnalyticsDemo : MonoBehaviour
 
         // With Percent 0.5 and one group, each test logs 1 for about half of players and 0 for the
         // rest.
-        Debug.Log((Analytics.GetGroupForABTest("a")));
-        Debug.Log((Analytics.GetGroupForABTest("b")));
-        Debug.Log((Analytics.GetGroupForABTest("c")));
-        Debug.Log((Analytics.GetGroupForABTest("d")));
-        Debug.Log((Analytics.GetGroupForABTest("e")));
+        Debug.Log(Analytics.GetGroupForABTest("a"));
+        Debug.Log(Analytics.GetGroupForABTest("b"));
+        Debug.Log(Analytics.GetGroupForABTest("c"));
+        Debug.Log(Analytics.GetGroupForABTest("d"));
+        Debug.Log(Analytics.GetGroupForABTest("e"));
     }
     
 
@@ -71,9 +71,7 @@ public class AnalyticsDemo : MonoBehaviour
         {
             Analytics.LogEvent("SampleEvent");
         }
-        float w = 50f;
-        var lbl = "AB Grubu";
-        if (GUI.Button(new Rect(10, 120, w, 30), lbl))
+        if (GUI.Button(new Rect(10, 120, 50, 30), "AB Grubu"))
         {
             Analytics.LogButton("demo", "abtestbutton");
         }

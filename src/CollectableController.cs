@@ -76,8 +76,7 @@ public class CollectableController : MonoBehaviour
         {
             // Leaving the vacuum cuts speed to a twentieth, so items drop near the edge instead of
             // flying off.
-            var rbVelocity = rb.velocity / 20;
-            rb.velocity = rbVelocity;
+            rb.velocity /= 20;
 
         }
     }
